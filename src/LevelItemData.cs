@@ -1,0 +1,7 @@
+/// <summary>
+/// An item of a TrapList asset.
+/// </summary>
+[System.Serializable]
+public class LevelItemData
+{
+}
