@@ -73,6 +73,7 @@ public class GamePlayUIScript : MonoBehaviour {
     data = Resources.Load<AssetLevelData>("Level/level" + gameLevel);
 
     language = PlayerPrefs.GetString(Constant.LANGUAGE, "eng");
+    InvokeRepeating("countDown", 1f, 1f);
 
     // Stage follows the level: 1–30 use index 0, 31–60 index 1, above 60 index 2. bgImage needs at
     // least three AudioSources and bgList three sprites.
@@ -191,10 +192,11 @@ public class GamePlayUIScript : MonoBehaviour {
       lblTime.GetComponent<UILabel>().text = "0:0" + countDownTime;
     }
 
-    // At zero or below, the lose dialog opens.
+    // At zero the lose dialog opens and the countdown stops.
     if (countDownTime <= 0)
     {
       dialogLose.SetActive(true);
+      CancelInvoke("countDown");
     }
   }
 
@@ -230,6 +232,7 @@ public class GamePlayUIScript : MonoBehaviour {
             Appodeal.show(131);
         }
         winGame = true;
+        CancelInvoke("countDown");
 
         //change button
         dialogWin.SetActive(true);

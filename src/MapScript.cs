@@ -77,6 +77,16 @@ public class MapScript : MonoBehaviour {
         SceneManager.LoadScene("MainMenu");
     }
 
+    /// <summary>
+    /// A level button's tap: its level is its index in levelButtonArray plus one.
+    /// </summary>
+    public void selectLevel(GameObject levelButton)
+    {
+        PlayerPrefs.SetInt(Constant.SELECTED_LEVEL, System.Array.IndexOf(levelButtonArray, levelButton) + 1);
+        PlayerPrefs.Save();
+        SceneManager.LoadScene("GamePlay");
+    }
+
     public void openFacebook()
     {
         // The flag blocks repeat taps until the coroutine clears it one second later.

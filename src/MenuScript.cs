@@ -201,7 +201,9 @@ public class MenuScript : MonoBehaviour
         checkLanguage();
         if (!isSettingOpen)
         {
+            btInfo.SetActive(true);
             btSound.SetActive(true);
+            btLanguage.SetActive(true);
             btInfo.GetComponent<TweenPosition>().PlayForward();
             btInfo.GetComponent<TweenRotation>().PlayForward();
             btSound.GetComponent<TweenPosition>().PlayForward();
