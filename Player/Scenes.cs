@@ -145,7 +145,7 @@ public static partial class Player
             button.GetComponent<UIButton>().onClick = () => map.selectLevel(button);
             button.GetComponent<UIButton>().normalSprite = "level_lock";
             button.GetComponent<BoxCollider>().enabled = false;
-            button.transform.position = new Vector3(i / 15 * 1.5f + i % 5 * 0.25f, -i % 15 / 5 * 0.3f, 0);
+            button.transform.position = new Vector3(i * 0.25f, 0, 0);
         }
         Button("back", map.transform, map.backToMenu);
         Button("facebook", map.transform, map.openFacebook);
