@@ -108,7 +108,7 @@ public static partial class Player
         menu.btLanguage = SettingButton("btLanguage", top, menu.changeLanguage);
         menu.btRemoveAd = Button("removeAd", menu.mainUI2.transform, menu.showDialogRemoveAd);
         Button("facebook", menu.mainUI2.transform, menu.openFacebookPage);
-        Button("share", menu.mainUI2.transform, menu.shareScreenShot);
+        Button("share", menu.mainUI2.transform, () => menu.StartCoroutine("shareScreenShot"));
         menu.infoUI = Make("infoUI", menu.transform, false, "info");
         Button("back", menu.infoUI.transform, menu.hideInfo);
         menu.dialogRemoveAd = Make("dialogRemoveAd", menu.transform, false);

@@ -302,7 +302,7 @@ public class GamePlayUIScript : MonoBehaviour {
   public void share()
   {
     playClickSound();
-    shareScreenShot();
+    StartCoroutine("shareScreenShot");
   }
 
   public void nextLevel()
@@ -348,9 +348,11 @@ public class GamePlayUIScript : MonoBehaviour {
     SceneManager.LoadScene("MapScene");
   }
 
-  public void shareScreenShot()
+  public System.Collections.IEnumerator shareScreenShot()
   {
     Application.CaptureScreenshot("share.png");
+    // The file is written at the end of the frame, so the intent waits for the next one.
+    yield return null;
     // The path assumes the capture lands under persistentDataPath.
     string imagePath = Application.persistentDataPath + "/share.png";
     print("image path " + imagePath);

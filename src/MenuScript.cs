@@ -364,7 +364,7 @@ public class MenuScript : MonoBehaviour
     /// Android-only path: builds an ACTION_SEND intent with the screenshot, subject and text, then
     /// starts it from Unity's current activity.
     /// </summary>
-    public void shareScreenShot()
+    public System.Collections.IEnumerator shareScreenShot()
     {
         playClickSound();
         string path;
@@ -372,6 +372,8 @@ public class MenuScript : MonoBehaviour
         // On mobile a bare file name is written under persistentDataPath, which is why path is
         // built from it below.
         Application.CaptureScreenshot("share.png");
+        // The file is written at the end of the frame, so the intent waits for the next one.
+        yield return null;
         path = Application.persistentDataPath + "/" + "share.png";
         print("image path " + path);
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");

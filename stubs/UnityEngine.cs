@@ -165,6 +165,7 @@ namespace UnityEngine
         public static int frame;
         public static string scene;
         internal static string next;
+        internal static Action endOfFrame;
 
         internal static int Frames(float seconds) => (int)Math.Round(seconds * 60);
 
@@ -217,6 +218,8 @@ namespace UnityEngine
                 foreach (var b in starting) { b.started = true; b.Call("Start"); }
             } while (starting.Count > 0);
             foreach (var b in behaviours.Where(b => b.enabled && b.gameObject.activeInHierarchy)) b.Call("Update");
+            endOfFrame?.Invoke();
+            endOfFrame = null;
             frame++;
             foreach (var timer in timers.Where(t => t.due <= frame).ToList())
             {
@@ -304,11 +307,15 @@ namespace UnityEngine
         public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "ZombieGame");
         public static void OpenURL(string url) { Debug.Log("open URL " + url); }
 
-        /// <summary>A renderer's stand-in: the screenshot is a blank file of that name.</summary>
+        /// <summary>A renderer's stand-in: at the end of the frame the screenshot is a blank file of that name.</summary>
         public static void CaptureScreenshot(string filename)
         {
-            Directory.CreateDirectory(persistentDataPath);
-            File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
+            Engine.endOfFrame += () =>
+            {
+                Directory.CreateDirectory(persistentDataPath);
+                File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new byte[0]);
+                Debug.Log("screenshot saved " + filename);
+            };
         }
     }
 

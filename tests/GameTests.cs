@@ -198,6 +198,7 @@ public class GameTests
             Assert.Equal(1, Count("putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(file://" + screenshot + "))"));
             Assert.Equal(1, Count("setType(image/jpeg)"));
             Assert.Equal(1, Count("startActivity(android.content.Intent)"));
+            Assert.True(log.ToString().IndexOf("screenshot saved share.png") < log.ToString().IndexOf("startActivity"));
         }
     }
 
