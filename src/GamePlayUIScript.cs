@@ -363,7 +363,7 @@ public class GamePlayUIScript : MonoBehaviour {
     AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
     AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + imagePath);
     intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
-    intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+    intentObject.Call<AndroidJavaObject>("setType", "image/png");
     intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Zombie Drop");
     intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Just played this great game! https://play.google.com/store/apps/details?id=com.zalvarix.zombiedrop  #zombiedrop");
 

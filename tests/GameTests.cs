@@ -196,7 +196,7 @@ public class GameTests
             Assert.True(File.Exists(screenshot));
             Assert.Equal(1, Count("setAction(android.content.Intent.ACTION_SEND)"));
             Assert.Equal(1, Count("putExtra(android.content.Intent.EXTRA_STREAM, android.net.Uri.parse(file://" + screenshot + "))"));
-            Assert.Equal(1, Count("setType(image/jpeg)"));
+            Assert.Equal(1, Count("setType(image/png)"));
             Assert.Equal(1, Count("startActivity(android.content.Intent)"));
             Assert.True(log.ToString().IndexOf("screenshot saved share.png") < log.ToString().IndexOf("startActivity"));
         }
