@@ -150,13 +150,13 @@ public class GamePlayUIScript : MonoBehaviour {
       {
         tutorial3.transform.Find("text").GetComponent<UILabel>().text = "Swipe to cut the rope";
         // tutorial3 needs a child "tur2" holding its own "text" label.
-        tutorial3.transform.Find("tur2").transform.Find("text").GetComponent<UILabel>().text
+        tutorial3.transform.Find("tur2").Find("text").GetComponent<UILabel>().text
         = "Switch Button is activated \nwhen hit by Tennis Ball and Blade Saw";
       }
       else
       {
         tutorial3.transform.Find("text").GetComponent<UILabel>().text = "Vuốt để cắt sợi dây";
-        tutorial3.transform.Find("tur2").transform.Find("text").GetComponent<UILabel>().text
+        tutorial3.transform.Find("tur2").Find("text").GetComponent<UILabel>().text
         = "Công tắc được bật \nkhi va vào bóng Tennis hoặc Lưỡi Cưa";
       }
     }

@@ -41,8 +41,7 @@ public class MapHandler : MonoBehaviour
     /// </summary>
     JSONNode ProcessInboundData(string data)
     {
-        JSONNode json = JSON.Parse(data);
-        return json;
+        return JSON.Parse(data);
     }
 
 }

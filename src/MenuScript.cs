@@ -374,7 +374,7 @@ public class MenuScript : MonoBehaviour
         Application.CaptureScreenshot("share.png");
         // The file is written at the end of the frame, so the intent waits for the next one.
         yield return null;
-        path = Application.persistentDataPath + "/" + "share.png";
+        path = Application.persistentDataPath + "/share.png";
         print("image path " + path);
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
