@@ -9,8 +9,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, each played through the Player's commands, then the rules that
-/// the jobs rest on.
+/// One test for each thing the game does, each played through the Player's commands, then the rules
+/// that these rest on.
 /// </summary>
 public class GameTests
 {
